@@ -480,7 +480,7 @@ namespace TaldaLor.Utils
                 Stream stream = this.GetStream(url, ref webRequest, ref response);
                 if (stream != null)
                 {
-                    content = StreamUtils.ToBytes(stream);
+                    content = ByteArrayUtils.StreamToBytes(stream);
                 }
             }
             catch (Exception ex)
