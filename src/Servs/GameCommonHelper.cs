@@ -28,9 +28,9 @@ namespace TaldaLor.Servs
             this.InitializeComponent();
             this.Controls.Add(webBrowser1);
             webBrowser1.ScriptErrorsSuppressed = true;
-            // Page script can reach this form's public members through window.external, which
-            // needs the ComVisible attribute on the class.
-            webBrowser1.ObjectForScripting = this;
+            // The page comes from a caller-supplied remote url, so its script gets no object of
+            // this program through window.external.
+            webBrowser1.ObjectForScripting = null;
             webBrowser1.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(webBrowser1_DocumentCompleted);
             // This static switch turns off cross-thread checks for every control in the process,
             // not just this form.

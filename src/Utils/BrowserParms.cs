@@ -47,13 +47,14 @@ namespace TaldaLor.Utils
 
         /// <summary>
         /// Any failure, such as a thread that is not STA, is swallowed and the hard-coded user
-        /// agent stays in place.
+        /// agent stays in place. The browser is disposed either way.
         /// </summary>
         public static void GetUserAgent()
         {
+            WebBrowser wb = null;
             try
             {
-                WebBrowser wb = new WebBrowser();
+                wb = new WebBrowser();
                 wb.Navigate("about:blank");
                 // This pumps the message loop so the control can finish loading; it blocks the
                 // calling thread until then.
@@ -84,6 +85,10 @@ namespace TaldaLor.Utils
             catch (System.Exception)
             {
 
+            }
+            finally
+            {
+                if (wb != null) wb.Dispose();
             }
         }
 

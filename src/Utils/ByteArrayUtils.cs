@@ -35,7 +35,14 @@ namespace TaldaLor.Utils
             if (stream.CanSeek)
             {
                 bytes = new byte[stream.Length];
-                stream.Read(bytes, 0, bytes.Length);
+                // The whole stream is read from its start, and a read may return fewer bytes than
+                // asked for.
+                stream.Seek(0, SeekOrigin.Begin);
+                int offset = 0, read;
+                while (offset < bytes.Length && (read = stream.Read(bytes, offset, bytes.Length - offset)) > 0)
+                {
+                    offset += read;
+                }
 
                 // The stream is rewound so the caller can read it again. The non-seekable path
                 // below leaves the stream at its end.

@@ -65,6 +65,12 @@ namespace TaldaLor.Utils
         public Encoding sResponseEncoding = Encoding.UTF8;
         public int timeout = 60000;
 
+        /// <summary>
+        /// How many GetUrl calls of this thread are under way, so followed redirects stay bounded.
+        /// </summary>
+        [ThreadStatic]
+        private static int redirDepth;
+
         public CommonHttpHandler()
         {
         }
@@ -104,10 +110,10 @@ namespace TaldaLor.Utils
         }
 
         /// <summary>
-        /// Merges response cookies into the container. Matching is by name only, across all
-        /// domains, and the first stored cookie with that name takes the new value. A response
-        /// cookie valued "deleted" never matches, so it is added instead. Any failure is swallowed,
-        /// which can leave the container partly updated.
+        /// Merges response cookies into the container. A stored cookie with the same name, domain
+        /// and path takes the new value. A response cookie valued "deleted" never matches, so it
+        /// is added instead. Any failure is swallowed, which can leave the container partly
+        /// updated.
         /// </summary>
         private void UpdateResponseCookies(CookieCollection respCookies)
         {
@@ -121,7 +127,7 @@ namespace TaldaLor.Utils
                         bool isfind = false;
                         foreach (Cookie c in lstCookie)
                         {
-                            if (c.Name == cookie.Name && cookie.Value != "deleted")
+                            if (c.Name == cookie.Name && c.Domain == cookie.Domain && c.Path == cookie.Path && cookie.Value != "deleted")
                             {
                                 c.Value = cookie.Value;
                                 isfind = true;
@@ -165,7 +171,8 @@ namespace TaldaLor.Utils
         /// Core GET. It returns the body text, or an empty string on any failure. That includes
         /// error status codes, which GetResponse throws as WebException. With getRedir, redirects
         /// and refresh headers are followed recursively with the same cookie string, proxy, wrapper
-        /// and version.
+        /// and version, for at most the request's MaximumAutomaticRedirections hops; past that the
+        /// last response's body is read.
         /// </summary>
         public string GetUrl(string url, IWebProxy proxy, string cookieStr, ref string location, bool getRedir, CommonHttpHandlerWrapper wrapper, Version version, List<string> refLocs)
         {
@@ -207,6 +214,7 @@ namespace TaldaLor.Utils
             string strResult = string.Empty;
             HttpWebResponse httpWebResponse = null;
 
+            redirDepth++;
             try
             {
                 httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
@@ -226,10 +234,10 @@ namespace TaldaLor.Utils
                     try
                     {
                         // The Location header only reaches this point because auto-redirect is off
-                        // whenever refLocs is given.
+                        // whenever refLocs is given. A relative one is resolved against the request.
                         if (!string.IsNullOrEmpty(httpWebResponse.Headers[HttpResponseHeader.Location]))
                         {
-                            location = httpWebResponse.Headers[HttpResponseHeader.Location];
+                            location = new System.Uri(requestUri, httpWebResponse.Headers[HttpResponseHeader.Location]).ToString();
                             isRedir = true;
                         }
                     }
@@ -238,7 +246,7 @@ namespace TaldaLor.Utils
 
                 // Without getRedir, a redirect is only reported through location and the body of
                 // the last response is read.
-                if (isRedir && !string.IsNullOrEmpty(location) && getRedir)
+                if (isRedir && !string.IsNullOrEmpty(location) && getRedir && redirDepth <= httpWebRequest.MaximumAutomaticRedirections)
                 {
                    
                     if (refLocs != null)
@@ -249,14 +257,14 @@ namespace TaldaLor.Utils
                     string result = this.GetUrl(location, proxy, cookieStr, ref location, getRedir, wrapper, version,refLocs);
                     strResult = result;
                 }
-                else if (getRedir && !string.IsNullOrEmpty(httpWebResponse.Headers["refresh"]))
+                else if (getRedir && redirDepth <= httpWebRequest.MaximumAutomaticRedirections && !string.IsNullOrEmpty(httpWebResponse.Headers["refresh"]))
                 {
-                    // Takes everything after "url=" to the end of the header. For "5; URL=x",
-                    // location becomes "x".
+                    // Takes everything after "url=" to the end of the header, resolved against the
+                    // request. For "5; URL=x", location becomes "x" beside the requested page.
                     System.Text.RegularExpressions.Regex regx = new System.Text.RegularExpressions.Regex("url=(?<area1>.+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     System.Text.RegularExpressions.Match mtch = regx.Match(httpWebResponse.Headers["refresh"]);
 
-                    location = mtch.Groups["area1"].Value;
+                    location = new System.Uri(requestUri, mtch.Groups["area1"].Value).ToString();
 
                     if (refLocs != null)
                     {
@@ -293,7 +301,7 @@ namespace TaldaLor.Utils
                 if (webEx.Status == WebExceptionStatus.ServerProtocolViolation
                     && version == HttpVersion.Version11)
                 {
-                    return this.GetUrl(url, proxy, cookieStr, ref location, getRedir, wrapper, HttpVersion.Version10);
+                    return this.GetUrl(url, proxy, cookieStr, ref location, getRedir, wrapper, HttpVersion.Version10, refLocs);
                 }
             }
             catch (Exception ex)
@@ -301,6 +309,7 @@ namespace TaldaLor.Utils
             }
             finally
             {
+                redirDepth--;
                 try
                 {
                     // Abort releases the connection even when the body was never read, as on the
@@ -447,7 +456,7 @@ namespace TaldaLor.Utils
                 if (webEx.Status == WebExceptionStatus.ServerProtocolViolation
                     && version == HttpVersion.Version11)
                 {
-                    return this.PostDataToUrl(data, url, cookieStr, refer, wrapper, HttpVersion.Version10);
+                    return this.PostDataToUrl(data, url, cookieStr, refer, wrapper, HttpVersion.Version10, ref location);
                 }
             }
             catch (Exception ex)
@@ -510,19 +519,19 @@ namespace TaldaLor.Utils
             WebRequest myRequest = null;
             HttpWebResponse myResponse = null;
 
-            // Errors while connecting reach the caller, but errors while writing the file are
-            // swallowed.
+            // Errors while connecting or writing the file reach the caller.
             Stream stream = this.GetStream(url, ref myRequest, ref myResponse);
 
             if (stream != null)
             {
+                System.IO.FileStream fs = null;
                 try
                 {
                     //保存
                     FileInfo fileInfo = new FileInfo(filePath);
                     // An existing file is replaced, not appended to.
                     if (fileInfo.Exists) fileInfo.Delete();
-                    System.IO.FileStream fs = fileInfo.Create();
+                    fs = fileInfo.Create();
                     BufferedStream foutstrm = new BufferedStream(fs);
                     byte[] bytes = new byte[2048];
                     int read = 0;
@@ -538,9 +547,9 @@ namespace TaldaLor.Utils
                     fs.Close();
 
                 }
-                catch { }
                 finally
                 {
+                    if (fs != null) fs.Close();
                     if (stream != null) stream.Close();
                 }
             }

@@ -186,7 +186,8 @@ namespace TaldaLor.Utils
         /// <summary>
         /// For every domain key that starts with a dot, adds a second key without the dot that
         /// points to the same entry. Lookups under the bare host then also find those cookies, so
-        /// ".a.b" is also reachable as "a.b". An empty key throws at key[0].
+        /// ".a.b" is also reachable as "a.b". A bare key that already holds its own entry is kept.
+        /// An empty key throws at key[0].
         /// </summary>
         public static void BugFix_CookieDomain(CookieContainer cc)
         {
@@ -204,7 +205,7 @@ namespace TaldaLor.Utils
             foreach (string keyObj in keys)
             {
                 string key = (string)keyObj;
-                if (key[0] == '.')
+                if (key[0] == '.' && !table.ContainsKey(key.Remove(0, 1)))
                 {
                     string newKey = key.Remove(0, 1);
                     table[newKey] = table[keyObj];

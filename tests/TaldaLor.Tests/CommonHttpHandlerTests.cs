@@ -28,9 +28,12 @@ namespace TaldaLor.Tests
             }))
             {
                 CommonHttpHandler handler = new CommonHttpHandler();
+                handler.cookieContainer.Add(new Cookie("sid", "other", "/", "other.test"));
 
                 Assert.Equal("welcome", handler.GetUrl(server.Url + "login"));
                 Assert.Equal("sid=abc|" + BrowserParms.curParam.AcceptLanguage, handler.GetUrl(server.Url + "check"));
+                // Another site's cookie of the same name keeps its value.
+                Assert.Equal("sid=other", handler.cookieContainer.GetCookieHeader(new Uri("http://other.test/")));
             }
         }
 
@@ -45,21 +48,32 @@ namespace TaldaLor.Tests
                 {
                     context.Response.Redirect(root + "b");
                 }
-                else if (path == "/b")
+                else if (path == "/b" || path == "/loop")
                 {
-                    context.Response.Redirect(root + "c");
+                    // A relative Location from /b, and /loop to itself.
+                    context.Response.StatusCode = 302;
+                    context.Response.AddHeader("Location", path == "/b" ? "c" : root + "loop");
+                }
+                else if (path == "/c")
+                {
+                    context.Response.AddHeader("Refresh", "0; url=d");
                 }
                 return "at " + path;
             }))
             {
                 List<string> refLocs = new List<string>();
+                List<string> loopLocs = new List<string>();
                 string location = null;
+                string loopLocation = null;
 
                 string body = new CommonHttpHandler().GetUrl(server.Url + "a", null, null, ref location, true, refLocs);
+                string loopBody = new CommonHttpHandler().GetUrl(server.Url + "loop", null, null, ref loopLocation, true, loopLocs);
 
-                Assert.Equal("at /c", body);
-                Assert.Equal(new List<string> { server.Url + "b", server.Url + "c" }, refLocs);
-                Assert.Equal(server.Url + "c", location);
+                Assert.Equal("at /d", body);
+                Assert.Equal(new List<string> { server.Url + "b", server.Url + "c", server.Url + "d" }, refLocs);
+                Assert.Equal(server.Url + "d", location);
+                Assert.Equal("at /loop", loopBody);
+                Assert.Equal(50, loopLocs.Count);
             }
         }
 
@@ -154,6 +168,8 @@ namespace TaldaLor.Tests
                 Assert.Null(handler.GetSteamAsBytes(server.Url + "missing"));
                 Assert.Equal("file body", File.ReadAllText(path));
                 File.Delete(path);
+                // A file that cannot be written is an error, not a silent success.
+                Assert.Throws<DirectoryNotFoundException>(() => handler.Download(server.Url + "file", Path.Combine(path, "file")));
             }
         }
 

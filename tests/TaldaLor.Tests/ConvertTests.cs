@@ -30,6 +30,11 @@ namespace TaldaLor.Tests
             Assert.Equal(bytes, ByteArrayUtils.strToByteArr(text).ToArray());
             Assert.Equal(bytes, ByteArrayUtils.StreamToBytes(ByteArrayUtils.BytesToStream(bytes)));
             Assert.Equal(bytes, ByteArrayUtils.StreamToBytes(new BufferedStream(new NonSeekable(bytes))));
+
+            // A stream just written to stands at its end.
+            MemoryStream written = new MemoryStream();
+            written.Write(bytes, 0, bytes.Length);
+            Assert.Equal(bytes, ByteArrayUtils.StreamToBytes(written));
         }
 
         private class NonSeekable : MemoryStream

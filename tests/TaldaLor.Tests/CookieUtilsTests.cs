@@ -42,11 +42,17 @@ namespace TaldaLor.Tests
         {
             CookieContainer cc = new CookieContainer();
             cc.Add(new Cookie("sid", "abc", "/", ".game.test"));
+            CookieContainer both = new CookieContainer();
+            both.Add(new Cookie("sid", "abc", "/", ".game.test"));
+            both.SetCookies(new Uri("http://game.test/"), "own=1");
 
             CookieUtils.BugFix_CookieDomain(cc);
+            CookieUtils.BugFix_CookieDomain(both);
 
             // The cookie now stands under both ".game.test" and "game.test".
             Assert.Equal(2, CookieUtils.GetAllCookies(cc).Count);
+            // A host that already has its own entry keeps its cookies.
+            Assert.Contains("own=1", both.GetCookieHeader(new Uri("http://game.test/")));
         }
     }
 }
