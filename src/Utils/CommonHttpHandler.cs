@@ -244,9 +244,10 @@ namespace TaldaLor.Utils
                     catch (Exception) { }
                 }
 
-                // Without getRedir, a redirect is only reported through location and the body of
-                // the last response is read.
-                if (isRedir && !string.IsNullOrEmpty(location) && getRedir && redirDepth <= httpWebRequest.MaximumAutomaticRedirections)
+                // Without getRedir, or past the bound, a redirect is only reported through location
+                // and the body of the last response is read.
+                bool follow = getRedir && redirDepth <= httpWebRequest.MaximumAutomaticRedirections;
+                if (isRedir && !string.IsNullOrEmpty(location) && follow)
                 {
                    
                     if (refLocs != null)
@@ -257,7 +258,7 @@ namespace TaldaLor.Utils
                     string result = this.GetUrl(location, proxy, cookieStr, ref location, getRedir, wrapper, version,refLocs);
                     strResult = result;
                 }
-                else if (getRedir && redirDepth <= httpWebRequest.MaximumAutomaticRedirections && !string.IsNullOrEmpty(httpWebResponse.Headers["refresh"]))
+                else if (follow && !string.IsNullOrEmpty(httpWebResponse.Headers["refresh"]))
                 {
                     // Takes everything after "url=" to the end of the header, resolved against the
                     // request. For "5; URL=x", location becomes "x" beside the requested page.

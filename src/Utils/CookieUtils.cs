@@ -205,10 +205,10 @@ namespace TaldaLor.Utils
             foreach (string keyObj in keys)
             {
                 string key = (string)keyObj;
-                if (key[0] == '.' && !table.ContainsKey(key.Remove(0, 1)))
+                if (key[0] == '.')
                 {
                     string newKey = key.Remove(0, 1);
-                    table[newKey] = table[keyObj];
+                    if (!table.ContainsKey(newKey)) table[newKey] = table[keyObj];
                 }
             }
         }
