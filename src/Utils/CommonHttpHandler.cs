@@ -124,18 +124,18 @@ namespace TaldaLor.Utils
                     List<Cookie> lstCookie = CookieUtils.GetAllCookies(this.cookieContainer);
                     foreach (Cookie cookie in respCookies)
                     {
-                        bool isfind = false;
+                        bool found = false;
                         foreach (Cookie c in lstCookie)
                         {
                             if (c.Name == cookie.Name && c.Domain == cookie.Domain && c.Path == cookie.Path && cookie.Value != "deleted")
                             {
                                 c.Value = cookie.Value;
-                                isfind = true;
+                                found = true;
                                 break;
                             }
                         }
 
-                        if (!isfind)
+                        if (!found)
                         {
                             this.cookieContainer.Add(cookie);
                         }
@@ -178,8 +178,7 @@ namespace TaldaLor.Utils
         {
             System.Uri requestUri = new System.Uri(url);
 
-            System.Net.WebRequest webRequest = System.Net.WebRequest.Create(requestUri);
-            HttpWebRequest httpWebRequest = webRequest as HttpWebRequest;
+            HttpWebRequest httpWebRequest = System.Net.WebRequest.Create(requestUri) as HttpWebRequest;
 
             if (httpWebRequest == null)
                 throw new System.ApplicationException(string.Format("Invalid url string: {0}", url));
@@ -255,25 +254,23 @@ namespace TaldaLor.Utils
                         refLocs.Add(location);
                     }
 
-                    string result = this.GetUrl(location, proxy, cookieStr, ref location, getRedir, wrapper, version,refLocs);
-                    strResult = result;
+                    strResult = this.GetUrl(location, proxy, cookieStr, ref location, getRedir, wrapper, version,refLocs);
                 }
                 else if (follow && !string.IsNullOrEmpty(httpWebResponse.Headers["refresh"]))
                 {
                     // Takes everything after "url=" to the end of the header, resolved against the
                     // request. For "5; URL=x", location becomes "x" beside the requested page.
-                    System.Text.RegularExpressions.Regex regx = new System.Text.RegularExpressions.Regex("url=(?<area1>.+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    System.Text.RegularExpressions.Regex regx = new System.Text.RegularExpressions.Regex("url=(?<url>.+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     System.Text.RegularExpressions.Match mtch = regx.Match(httpWebResponse.Headers["refresh"]);
 
-                    location = new System.Uri(requestUri, mtch.Groups["area1"].Value).ToString();
+                    location = new System.Uri(requestUri, mtch.Groups["url"].Value).ToString();
 
                     if (refLocs != null)
                     {
                         refLocs.Add(location);
                     }
 
-                    string result = this.GetUrl(location, proxy, cookieStr, ref location, getRedir, wrapper, version,refLocs);
-                    strResult = result;
+                    strResult = this.GetUrl(location, proxy, cookieStr, ref location, getRedir, wrapper, version,refLocs);
                 }
                 else
                 {
@@ -336,15 +333,13 @@ namespace TaldaLor.Utils
 
         public string PostDataToUrl(string data, string url, string cookieStr)
         {
-            Encoding encode = this.sRequestEncoding;
-            byte[] bytes = encode.GetBytes(data);
+            byte[] bytes = this.sRequestEncoding.GetBytes(data);
             return this.PostDataToUrl(bytes, url, cookieStr, null, null);
         }
 
         public string PostDataToUrlByRefer(string data, string url, string cookieStr, string refer, CommonHttpHandlerWrapper wrapper)
         {
-            Encoding encode = this.sRequestEncoding;
-            byte[] bytes = encode.GetBytes(data);
+            byte[] bytes = this.sRequestEncoding.GetBytes(data);
             return this.PostDataToUrl(bytes, url, cookieStr, refer, wrapper);
         }
 
@@ -374,9 +369,7 @@ namespace TaldaLor.Utils
         {
             System.Uri uri = new System.Uri(url);
 
-            System.Net.WebRequest webRequest = System.Net.WebRequest.Create(uri);
-
-            HttpWebRequest httpWebRequest = webRequest as HttpWebRequest;
+            HttpWebRequest httpWebRequest = System.Net.WebRequest.Create(uri) as HttpWebRequest;
 
 
             if (httpWebRequest == null)
@@ -569,17 +562,17 @@ namespace TaldaLor.Utils
 
         /// <summary>
         /// Opens a GET and returns the body stream. The caller closes the stream, aborts
-        /// __webRequest and closes __response. No proxy, wrapper or Accept-Language header is
+        /// request and closes response. No proxy, wrapper or Accept-Language header is
         /// applied here, and an error status throws to the caller.
         /// </summary>
-        public Stream GetStream(string url, ref WebRequest __webRequest, ref HttpWebResponse __response)
+        public Stream GetStream(string url, ref WebRequest request, ref HttpWebResponse response)
         {
             Stream result = null;
 
             WebRequest webRequest = WebRequest.Create(url);
             // The request is handed back before GetResponse so the caller can abort it even if
             // GetResponse throws.
-            __webRequest = webRequest;
+            request = webRequest;
 
             HttpWebRequest httpWebRequest = webRequest as HttpWebRequest;
 
@@ -590,16 +583,14 @@ namespace TaldaLor.Utils
             httpWebRequest.Timeout = this.timeout;
 
             HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-            __response = httpWebResponse;
+            response = httpWebResponse;
 
             //更新http请求之后的cookie
             this.UpdateResponseCookies(httpWebResponse.Cookies);
 
             try
             {
-                string contentType = httpWebResponse.ContentType;
-                Stream responseStream = httpWebResponse.GetResponseStream();
-                result = responseStream;
+                result = httpWebResponse.GetResponseStream();
             }
             catch (Exception ex)
             {
