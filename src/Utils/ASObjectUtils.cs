@@ -210,7 +210,7 @@ namespace TaldaLor.Utils
                     // Example: high = 1, low = 5 gives 4294967296 + 5 = 4294967301. In an
                     // unchecked context a high of 0x80000000 or more wraps to a negative long,
                     // which is the same 64 bits read as signed.
-                    return (long)high * 0x100000000 + (long)low;
+                    return (long)high * 0x100000000 + low;
                 }
             }
             return 0;
@@ -324,15 +324,15 @@ namespace TaldaLor.Utils
             }
             if (obj.ContainsKey(key))
             {
-                object arrTemp = obj[key];
+                object val = obj[key];
                 // A typed ASObject[] is returned as the same array instance, not a copy.
-                if (arrTemp is ASObject[])
+                if (val is ASObject[])
                 {
-                    return obj[key] as ASObject[];
+                    return val as ASObject[];
                 }
-                else if (arrTemp is object[])
+                else if (val is object[])
                 {
-                    object[] objs = obj[key] as object[];
+                    object[] objs = val as object[];
 
                     if (null != objs)
                     {
@@ -393,7 +393,7 @@ namespace TaldaLor.Utils
 
         /// <summary>
         /// Gets the "result" value part of the ASObject specified.
-        /// This method provides a syntactical surgar coating for the "GetASObject" method passing in the key path to "result".
+        /// This method provides a syntactical sugar coating for the "GetASObject" method passing in the key path to "result".
         /// </summary>
         /// <param name="obj">The ASObject to get the value from.</param>
         /// <returns>An ASObject that represents the "result" value part of the specified ASObject.</returns>
@@ -442,12 +442,12 @@ namespace TaldaLor.Utils
             if (null != obj && obj.ContainsKey(key))
             {
                 object val = obj[key];
-                JavaScriptObject jeObj = null;
+                JavaScriptObject jso = null;
                 if (val is JavaScriptObject)
                 {
-                    jeObj = (JavaScriptObject)val;
+                    jso = (JavaScriptObject)val;
                 }
-                return jeObj;
+                return jso;
             }
             return null;
         }
@@ -463,12 +463,12 @@ namespace TaldaLor.Utils
             if (null != obj && obj.ContainsKey(key))
             {
                 object val = obj[key];
-                JavaScriptArray jeObj = null;
+                JavaScriptArray jsa = null;
                 if (val is JavaScriptArray)
                 {
-                    jeObj = (JavaScriptArray)val;
+                    jsa = (JavaScriptArray)val;
                 }
-                return jeObj;
+                return jsa;
             }
             return null;
         }
@@ -484,12 +484,12 @@ namespace TaldaLor.Utils
             if (null != obj && obj.ContainsKey(key))
             {
                 object val = obj[key];
-                ASArray jeObj = null;
+                ASArray asa = null;
                 if (val is ASArray)
                 {
-                    jeObj = (ASArray)val;
+                    asa = (ASArray)val;
                 }
-                return jeObj;
+                return asa;
             }
             return null;
         }
@@ -654,8 +654,7 @@ namespace TaldaLor.Utils
                     // case.
                     if (val is ASObject) 
                     {
-                        int intVal = GetInt((ASObject)val, "value");
-                        returnVal = intVal;
+                        returnVal = GetInt((ASObject)val, "value");
                     }
                     else
                     {
@@ -679,8 +678,7 @@ namespace TaldaLor.Utils
                         uint high = GetUInt((ASObject)val, "high");
                         uint low = GetUInt((ASObject)val, "low");
 
-                        long long64 = (long)high * 0x100000000 + (long)low;
-                        returnVal = long64;
+                        returnVal = (long)high * 0x100000000 + low;
                     }
                     else
                     {
@@ -862,13 +860,13 @@ namespace TaldaLor.Utils
         /// <summary>
         /// The params array itself becomes the array content.
         /// </summary>
-        public static ASArray EasyAsa(params object[] alues)
+        public static ASArray EasyAsa(params object[] values)
         {
-            if (alues == null)
+            if (values == null)
             {
                 return new ASArray();
             }
-            ASArray asa = new ASArray(alues);
+            ASArray asa = new ASArray(values);
             return asa;           
         }
 
@@ -877,22 +875,22 @@ namespace TaldaLor.Utils
         #region Merge functions
 
         /// <summary>
-        /// _arg2 is copied first and _arg1 second, so _arg1 wins on duplicate keys. Neither input
+        /// secondary is copied first and primary second, so primary wins on duplicate keys. Neither input
         /// is modified, and a null input counts as empty.
         /// </summary>
-        public static JavaScriptObject Merge(JavaScriptObject _arg1, JavaScriptObject _arg2)
+        public static JavaScriptObject Merge(JavaScriptObject primary, JavaScriptObject secondary)
         {
             JavaScriptObject newJso = new JavaScriptObject();
-            if (null != _arg2)
+            if (null != secondary)
             {
-                foreach (KeyValuePair<string,object> pair in _arg2)
+                foreach (KeyValuePair<string,object> pair in secondary)
                 {
                     newJso[pair.Key] = pair.Value;
                 }
             }
-            if (null != _arg1)
+            if (null != primary)
             {
-                foreach (KeyValuePair<string,object> pair in _arg1)
+                foreach (KeyValuePair<string,object> pair in primary)
                 {
                     newJso[pair.Key] = pair.Value;
                 }
