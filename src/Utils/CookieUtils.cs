@@ -32,21 +32,21 @@ namespace TaldaLor.Utils
             {
 
                 String domain = key as String;
-                object tmpValue = (object)table[key];
+                object pathList = table[key];
 
-                SortedList list = (SortedList)tmpValue.GetType().InvokeMember("m_list",
+                SortedList list = (SortedList)pathList.GetType().InvokeMember("m_list",
                                         BindingFlags.NonPublic |
                                         BindingFlags.GetField |
                                         BindingFlags.Instance,
                                         null,
-                                        tmpValue,
+                                        pathList,
                                         new object[] { });
 
 
-                foreach (CookieCollection cookieColKey in list.Values)
+                foreach (CookieCollection cookies in list.Values)
                 {
                     
-                    foreach (Cookie c in cookieColKey)
+                    foreach (Cookie c in cookies)
                     {
                         c.Domain = domain;
                         lstCookies.Add(c);
@@ -108,7 +108,7 @@ namespace TaldaLor.Utils
                 jso["path"] = cookie.Path;
                 jso["name"] = cookie.Name;
                 jso["value"] = cookie.Value;
-                jsa .Add(jso);
+                jsa.Add(jso);
             }
             return TaldaLor.Utils.JsonUtils.ToJson(jsa);
         }
@@ -202,13 +202,12 @@ namespace TaldaLor.Utils
             // The keys are copied first because adding to a Hashtable while enumerating its Keys
             // throws InvalidOperationException.
             ArrayList keys = new ArrayList(table.Keys);
-            foreach (string keyObj in keys)
+            foreach (string key in keys)
             {
-                string key = (string)keyObj;
                 if (key[0] == '.')
                 {
                     string newKey = key.Remove(0, 1);
-                    if (!table.ContainsKey(newKey)) table[newKey] = table[keyObj];
+                    if (!table.ContainsKey(newKey)) table[newKey] = table[key];
                 }
             }
         }
