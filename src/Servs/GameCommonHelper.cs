@@ -37,7 +37,7 @@ namespace TaldaLor.Servs
             Control.CheckForIllegalCrossThreadCalls = false;
         }
 
-        void BaseHelper_Load(object sender, EventArgs e)
+        void GameCommonHelper_Load(object sender, EventArgs e)
         {
             try
             {
@@ -65,16 +65,14 @@ namespace TaldaLor.Servs
 
         public string InvokeScript(string scriptName)
         {
-            object ro = webBrowser1.Document.InvokeScript(scriptName);
             // A null script result becomes an empty string here. The static wrappers return null
             // only when the call throws.
-            return Convert.ToString(ro);
+            return Convert.ToString(webBrowser1.Document.InvokeScript(scriptName));
         }
 
         public string InvokeScript(string scriptName, object[] args)
         {
-            object ro = webBrowser1.Document.InvokeScript(scriptName, args);
-            return Convert.ToString(ro);
+            return Convert.ToString(webBrowser1.Document.InvokeScript(scriptName, args));
         }
 
         
@@ -215,7 +213,7 @@ namespace TaldaLor.Servs
             this.ShowInTaskbar = false;
             this.Text = "GameCommonHelper";
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-            this.Load += new System.EventHandler(this.BaseHelper_Load);
+            this.Load += new System.EventHandler(this.GameCommonHelper_Load);
             this.ResumeLayout(false);
 
         }

@@ -57,7 +57,6 @@ namespace TaldaLor.Utils
             byte[] buffer = new byte[streamBufferSize];
             do
             {
-                buffer = new byte[streamBufferSize];
                 // A read of 0 marks the end of the stream and ends the loop.
                 readLen = stream.Read(buffer, 0, streamBufferSize);
                 memStream.Write(buffer, 0, readLen);

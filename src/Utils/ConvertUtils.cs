@@ -48,10 +48,10 @@ namespace TaldaLor.Utils
 
         public static Boolean? ConvertNullableBoolean(string value)
         {
-            bool _b;
-            if (Boolean.TryParse(value, out _b))
+            bool result;
+            if (Boolean.TryParse(value, out result))
             {
-                return _b;
+                return result;
             }
             return null;
         }
